@@ -73,7 +73,7 @@ namespace Talnefen.UnturnedGUID
                                 }
                             }
                         }
-                        if (choice != "3" && b) continue;
+                        if (choice != "3" || !b) continue;
                         File.WriteAllLines(f, lines);
                     }
                     break;

@@ -10,8 +10,7 @@ namespace Talnefen.UnturnedGUID.Tests
     public class ProgramTests : IDisposable
     {
         readonly string dir = Directory.CreateTempSubdirectory().FullName;
-        const string Same = "GUID 22\nGUID 11\nName\n";
-        static readonly string[] SameLines = { "GUID 22", "GUID 11", "Name" };
+        const string Same = "GUID 22\r\nGUID 11\r\nName\r\n";
 
         public void Dispose() => Directory.Delete(dir, true);
 
@@ -57,8 +56,9 @@ namespace Talnefen.UnturnedGUID.Tests
             Assert.Equal(new[] { "./a.dat", "./sub/b.dat" }, listed.OrderBy(f => f, StringComparer.Ordinal));
             Assert.Equal(new[] { "GUID 11", "GUID 22" }, Read("Guids.txt"));
             Assert.Equal(new[] { listed[1], listed[1] }, Read("DuplicateGuids.txt"));
-            Assert.Equal(SameLines, Read("a.dat"));
-            Assert.Equal(SameLines, Read("sub/b.dat"));
+            // Answer 2 only reports: the files keep their exact bytes, line endings included.
+            Assert.Equal(Same, File.ReadAllText(At("a.dat")));
+            Assert.Equal(Same, File.ReadAllText(At("sub/b.dat")));
         }
 
         [Fact]
@@ -67,7 +67,7 @@ namespace Talnefen.UnturnedGUID.Tests
             Write(Same, Same);
             Run("3");
             string[] listed = Read("datFiles.txt");
-            Assert.Equal(SameLines, Read(listed[0]));
+            Assert.Equal(Same, File.ReadAllText(At(listed[0])));
             Assert.Equal(new[] { "", "", "Name" }, Read(listed[1]));
         }
 
