@@ -51,7 +51,7 @@ namespace Talnefen.UnturnedGUID
                     foreach (var f in datFiles)
                     {
                         lines = File.ReadAllLines(f);
-                        bool b = false;
+                        bool blanked = false;
                         for (int i = 0; i < lines.Length; i++)
                         {
                             if (lines[i].ToLower().Contains("guid"))
@@ -67,13 +67,13 @@ namespace Talnefen.UnturnedGUID
                                     if (choice == "3")
                                     {
                                         lines[i] = "";
-                                        b = true;
+                                        blanked = true;
                                         continue;
                                     }
                                 }
                             }
                         }
-                        if (choice != "3" || !b) continue;
+                        if (choice != "3" || !blanked) continue;
                         File.WriteAllLines(f, lines);
                     }
                     break;
@@ -88,7 +88,7 @@ namespace Talnefen.UnturnedGUID
             List<string> files = Directory.GetFiles(path).ToList();
             // Matches ".dat" anywhere in the path, so names such as "x.data" or "a.dat.bak" are
             // also collected.
-            datFiles.AddRange(files.FindAll(i => i.Contains(".dat")));
+            datFiles.AddRange(files.FindAll(file => file.Contains(".dat")));
             List<string> directories = Directory.GetDirectories(path).ToList();
             foreach (var dir in directories)
             {
